@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+public class IsLoggedInGameCenterTest : Test
+{
+    public override void StartTest()
+    {
+    }
+}
