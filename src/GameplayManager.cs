@@ -306,15 +306,15 @@ public sealed class GameplayManager : MonoSingleton<GameplayManager>
         switch (currentGameMod) 
         { 
             case GameMod.TurnsMod:
-                // Integer division: with baseTurns 10 the right-hand sides are all 0 and turns /
-                // 10 is 0 for 0–9 turns, so the first branch always wins and gives 2.
-                if (turns / baseTurns >= 1 / baseTurns && turns / baseTurns <= 2 / baseTurns)
+                // Float ratios, as in TimeMod: the branches amount to turns in [1,2], [3,5], [6,10]
+                // or at least 11.
+                if ((float)turns / baseTurns >= 1f / baseTurns && (float)turns / baseTurns <= 2f / baseTurns)
                     tilesToIncrease = 2;
-                else if (turns / baseTurns >= 3 / baseTurns && turns / baseTurns <= 5 / baseTurns)
+                else if ((float)turns / baseTurns >= 3f / baseTurns && (float)turns / baseTurns <= 5f / baseTurns)
                     tilesToIncrease = 3;
-                else if (turns / baseTurns >= 6 / baseTurns && turns / baseTurns <= 10 / baseTurns)
+                else if ((float)turns / baseTurns >= 6f / baseTurns && (float)turns / baseTurns <= 10f / baseTurns)
                     tilesToIncrease = 4;
-                else if (turns / baseTurns >= 11 / baseTurns)
+                else if ((float)turns / baseTurns >= 11f / baseTurns)
                     tilesToIncrease = 5;
                 break;
             case GameMod.TimeMod:
