@@ -140,6 +140,15 @@ public class ClearTilesOfTypeBuster : Buster
         }
     }
 
+    /// <summary>
+    /// A cancel clears the shared pressed state of both boosters.
+    /// </summary>
+    public override void CancelUse()
+    {
+        base.CancelUse();
+        GetComponent<RefreshFieldBuster>().buttonPressed = false;
+    }
+
     private void ClickOnTile_Handler(GameEvent gameEvent, object sender)
     {
         chosenTile = sender as Tile;
