@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -6,32 +5,18 @@ using UnityEngine;
 /// </summary>
 public class UIDialoguePopUp : UIPopUp
 {
-    [SerializeField] private TextMeshProUGUI text;
-    [SerializeField] private MyButton okButton;
     [SerializeField] private MyButton cancelButton;
 
     protected override void Start()
     {
-        okButton.onClick.AddListener(OkButton_Handler);
         cancelButton.onClick.AddListener(CancelButton_Handler);
         base.Start();
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
-        okButton.onClick.RemoveListener(OkButton_Handler);
         cancelButton.onClick.RemoveListener(CancelButton_Handler);
-    }
-
-    public override void SetData(PopupData data)
-    {
-        base.SetData(data);
-        text.text = LocalizationManager.GetText(data.textKey);
-    }
-
-    private void OkButton_Handler()
-    {
-        data.okCallback.Invoke();
+        base.OnDestroy();
     }
 
     private void CancelButton_Handler()

@@ -1,8 +1,10 @@
+using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// A window that shows the data it is given; its callbacks close it.
+/// A window that shows the data it is given: the localized text, and an OK button that runs the
+/// callback; its callbacks close it.
 /// </summary>
 public class UIPopUp : UIWindow
 {
@@ -39,10 +41,29 @@ public class UIPopUp : UIWindow
         }
     }
 
+    [SerializeField] private TextMeshProUGUI text;
+    [SerializeField] private MyButton okButton;
     protected PopupData data;
+
+    protected override void Start()
+    {
+        okButton.onClick.AddListener(OkButton_Handler);
+        base.Start();
+    }
+
+    protected virtual void OnDestroy()
+    {
+        okButton.onClick.RemoveListener(OkButton_Handler);
+    }
 
     public virtual void SetData(PopupData data)
     {
         this.data = data;
+        text.text = LocalizationManager.GetText(data.textKey);
+    }
+
+    private void OkButton_Handler()
+    {
+        data.okCallback.Invoke();
     }
 }
