@@ -318,15 +318,15 @@ public sealed class GameplayManager : MonoSingleton<GameplayManager>
                     tilesToIncrease = 5;
                 break;
             case GameMod.TimeMod:
-                // Float ratios: the branches amount to leftTime in [1,2], [3,5], [6,10] or at
-                // least 11 seconds. Values in the gaps or below 1 leave tilesToIncrease at 0.
-                if (leftTime / baseTimeInTimeMod >= 1f / baseTimeInTimeMod && leftTime / baseTimeInTimeMod <= 2f / baseTimeInTimeMod)
+                // Float ratios: the branches amount to the time left on the timer in [1,2], [3,5],
+                // [6,10] or at least 11 seconds. Values in the gaps or below 1 leave tilesToIncrease at 0.
+                if (timer.time / baseTimeInTimeMod >= 1f / baseTimeInTimeMod && timer.time / baseTimeInTimeMod <= 2f / baseTimeInTimeMod)
                     tilesToIncrease = 2;
-                else if (leftTime / baseTimeInTimeMod >= 3f / baseTimeInTimeMod && leftTime / baseTimeInTimeMod <= 5f / baseTimeInTimeMod)
+                else if (timer.time / baseTimeInTimeMod >= 3f / baseTimeInTimeMod && timer.time / baseTimeInTimeMod <= 5f / baseTimeInTimeMod)
                     tilesToIncrease = 3;
-                else if (leftTime / baseTimeInTimeMod >= 6f / baseTimeInTimeMod && leftTime / baseTimeInTimeMod <= 10f / baseTimeInTimeMod)
+                else if (timer.time / baseTimeInTimeMod >= 6f / baseTimeInTimeMod && timer.time / baseTimeInTimeMod <= 10f / baseTimeInTimeMod)
                     tilesToIncrease = 4;
-                else if (leftTime / baseTimeInTimeMod >= 11f / baseTimeInTimeMod)
+                else if (timer.time / baseTimeInTimeMod >= 11f / baseTimeInTimeMod)
                     tilesToIncrease = 5;
                 break;
             case GameMod.DzenMod:

@@ -513,12 +513,10 @@ public class UIHUD : MonoSingleton<UIHUD>
 
     private void OnWindowOpened(GameEvent gameEvent, object sender)
     {
-        UpdateBoostersButton();
     }
 
 
     private void OnWindowClosed(GameEvent gameEvent, object sender)
     {
-        UpdateBoostersButton();
     }
 }
