@@ -23,13 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public void SetAsLastSibling()
         {
             if (parentTransform is null)

@@ -120,19 +120,8 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] private float min;
         [SerializeField] private float max = 1;
         [SerializeField] private float current;
-
-        public float minValue
-        {
-            get => min;
-            set
-            {
-                min = value;
-                this.value = current;
-            }
-        }
 
         public float maxValue
         {
@@ -144,10 +133,13 @@ namespace UnityEngine.UI
             }
         }
 
+        /// <summary>
+        /// Kept between 0 and maxValue.
+        /// </summary>
         public float value
         {
             get => current;
-            set => current = System.Math.Clamp(value, min, max);
+            set => current = System.Math.Clamp(value, 0, max);
         }
     }
 }
