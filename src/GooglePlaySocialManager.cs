@@ -58,6 +58,10 @@ public class GooglePlaySocialManager : MonoSingleton<GooglePlaySocialManager>
         if (data.Length > 0)
         {
             JsonUtility.FromJsonOverwrite(Encoding.UTF8.GetString(data), MonoSingleton<UserDataControl>.Instance.UserData);
+            // The boosters counted their charges at start, before the loaded data.
+            FindObjectOfType<RefreshFieldBuster>().UpdateCount();
+            FindObjectOfType<ClearTilesOfTypeBuster>().UpdateCount();
+            MonoSingleton<UIHUD>.Instance.UpdateBoosterTexts();
         }
         MonoSingleton<UserDataControl>.Instance.DataWasLoaded = true;
         EventManager.Notify(new GameEvent("DataLoaded"), this);
