@@ -159,8 +159,8 @@ public sealed class GameplayManager : MonoSingleton<GameplayManager>
     public float Time { get => leftTime; }
 
     /// <summary>
-    /// Order matters: IncreaseRequiredTiles reads turns and leftTime before the TurnsMod bonus adds
-    /// more turns.
+    /// Order matters: IncreaseRequiredTiles reads turns and the timer before the TurnsMod bonus adds
+    /// more turns and the timer is reset.
     /// </summary>
     public void IncreaseLevel()
     {
