@@ -17,8 +17,6 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-        public override string ToString() => $"({x:F1}, {y:F1})";
     }
 
     public struct Vector2Int : IEquatable<Vector2Int>
@@ -70,8 +68,6 @@ namespace UnityEngine
             t = Math.Clamp(t, 0f, 1f);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
-
-        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
     }
 
     public struct Rect
@@ -95,9 +91,6 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
         public float w;
 
         public static Quaternion identity => new Quaternion { w = 1 };
