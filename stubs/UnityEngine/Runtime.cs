@@ -72,7 +72,7 @@ namespace UnityEngine
         /// </summary>
         public static string persistentDataPath
         {
-            get => dataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Match3");
+            get => dataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Match3");
             set => dataPath = value;
         }
 
