@@ -28,6 +28,11 @@ public class DissolveUpdater : MonoBehaviour {
         SetThreshold(threshold);
     }
 
+    private void OnDestroy()
+    {
+        Destroy(material);
+    }
+
     public void SetThreshold(float value)
     {
         material.SetFloat("_Threshold", value);

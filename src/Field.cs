@@ -139,8 +139,6 @@ public sealed class Field : MonoSingleton<Field>
                     // At y = 0 this still holds the top tile of the previous column, so that
                     // sprite is excluded as well.
                     previousBelow = sprite;
-                    // This list is never cleared here, so a rebuild adds every address again and
-                    // duplicates are possible.
                     possibleAdressesUnmoveable.Add(cell.adress);
                 }
             }
@@ -247,6 +245,7 @@ public sealed class Field : MonoSingleton<Field>
                     Destroy(item.gameObject);
             }
         }
+        possibleAdressesUnmoveable.Clear();
     }
 
     // Updates all sprites which are null
@@ -664,7 +663,7 @@ public sealed class Field : MonoSingleton<Field>
                     field[x, y].tile.PlayCreateAnimation();
                     if (x == size.x - 1 && y == size.y - 1)
                     {
-                        while (field[x, y].tile.currentAnimState != Tile.AnimState.Idle && field[x, y].tile.Image.sprite == null)
+                        while (field[x, y].tile.currentAnimState != Tile.AnimState.Idle && field[x, y].tile.Image.sprite != null)
                         {
                             yield return null;
                         }

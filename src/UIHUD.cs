@@ -94,6 +94,7 @@ public class UIHUD : MonoSingleton<UIHUD>
 
         EventManager.Unsubscribe("BusterUsed", BusterUsed);
         EventManager.Unsubscribe("StartGame", GameStarted_Handler);
+        EventManager.Unsubscribe("StopGame", GameStoped_Handler);
         EventManager.Unsubscribe("IncreaseLevel", IncreaseLevel_Handler);
         EventManager.Unsubscribe("WindowOpened", OnWindowOpened);
         EventManager.Unsubscribe("WindowClosed", OnWindowClosed);
@@ -145,7 +146,7 @@ public class UIHUD : MonoSingleton<UIHUD>
     }
 
     /// <summary>
-    /// Lays the target tiles out in one row, 180 units apart, roughly centred on the container.
+    /// Lays the target tiles out in one row, 180 units apart, centred on the container.
     /// Example: 5 tiles give a row count of 2, so the offsets are -360, -180, 0, 180, 360.
     /// </summary>
     private void GenerateRequiredTiles()
@@ -156,10 +157,8 @@ public class UIHUD : MonoSingleton<UIHUD>
         Vector3 preScale = (requiredTilePrefab.transform.transform as RectTransform).localScale;
         int index = 0;
 
-        // requiredTiles.Count / 2 is integer division, so the rounding has nothing to round; with
-        // an even count such as 4 the offsets are -360 to 180 and the row sits one step left of
-        // centre.
-        int currentTilesCountOnTheRow = Mathf.RoundToInt(requiredTiles.Count / 2);
+        // Half a step for an even count: 4 tiles give 1.5, so the offsets are -270 to 270.
+        float currentTilesCountOnTheRow = (requiredTiles.Count - 1) / 2f;
 
         foreach (RequiredTile requiredTile in requiredTiles)
         {

@@ -19,16 +19,16 @@ public class UILanguage : UIWindow
     {
         base.Start();
 
+        // Init runs before the listeners are added, so turning on the stored language's toggle fires
+        // no handler, which would set the language again and close the window.
+        Init();
+
         closeButton.onClick.AddListener(OnCloseButtonClick);
         englishToggle.onValueChanged.AddListener(OnEnglishToggleChanged);
         russianToggle.onValueChanged.AddListener(OnRussianToggleChanged);
         germanToggle.onValueChanged.AddListener(OnGermanToggleChanged);
         spanishToggle.onValueChanged.AddListener(OnSpanishToggleChanged);
         frenchToggle.onValueChanged.AddListener(OnFrenchToggleChanged);
-
-        // Init runs after the listeners are added, so turning on the stored language's toggle also
-        // fires its handler, which sets the language again and closes the window.
-        Init();
     }
 
     private void OnDestroy()

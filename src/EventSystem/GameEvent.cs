@@ -183,7 +183,7 @@ namespace EventSystem
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return System.HashCode.Combine(type, boolParam, intParam, floatParam, textParam, objectParam);
         }
 
         /// <summary>
