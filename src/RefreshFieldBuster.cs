@@ -72,7 +72,7 @@ public class RefreshFieldBuster : Buster
                             // Each popup callback closes the dialogue and clears both pressed
                             // flags, on confirm and on cancel alike.
                             MonoSingleton<UIControl>.Instance.CloseWindow(FindObjectOfType<UIDialoguePopUp>().ID);
-                            EventSystem.EventManager.Notify(new EventSystem.GameEvent("UseBuster", 0), this);
+                            EventSystem.EventManager.Notify(new EventSystem.GameEvent("UseBuster", (int)BusterType.ShuffleBooster), this);
                             GetComponent<ClearTilesOfTypeBuster>().CancelUse();
                             buttonPressed = false;
                         },
@@ -86,7 +86,7 @@ public class RefreshFieldBuster : Buster
                     }                    
                     else
                     {
-                        EventSystem.EventManager.Notify(new EventSystem.GameEvent("UseBuster", 0), this);
+                        EventSystem.EventManager.Notify(new EventSystem.GameEvent("UseBuster", (int)BusterType.ShuffleBooster), this);
                     }
                 }
                 else
