@@ -180,7 +180,7 @@ public sealed class Field : MonoSingleton<Field>
                    
                     // Values in the layout index the sprite list, so it must hold at least five
                     // sprites.
-                    var sprite = SetSpriteFromInt(tutorialLevel[x, y]);
+                    var sprite = GetSpriteFromInt(tutorialLevel[x, y]);
                     cell.tile.adress = cell.adress;
                     cell.tile.SetSprite(sprite);
                     
@@ -229,7 +229,7 @@ public sealed class Field : MonoSingleton<Field>
     }
     #endregion
 
-    private Sprite SetSpriteFromInt(int i)
+    private Sprite GetSpriteFromInt(int i)
     {
         return sprites[i];
     }
@@ -364,8 +364,7 @@ public sealed class Field : MonoSingleton<Field>
         {
             for (int y = 0; y < size.y; y++)
             {
-                var tempTile = field[x, y].tile;
-                List<Tile> tiles = tempTile.FindAllMatches();
+                List<Tile> tiles = field[x, y].tile.FindAllMatches();
                 foreach (var item in tiles)
                 {
                     // One tile can belong to a row and a column match, so duplicates are dropped.

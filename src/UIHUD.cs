@@ -153,8 +153,8 @@ public class UIHUD : MonoSingleton<UIHUD>
     {
         List<RequiredTile> requiredTiles = MonoSingleton<GameplayManager>.Instance.RequiredTiles;
         Vector3 requiredTilesPosition = (requiredTilesGameObject.transform as RectTransform).localPosition;
-        float requiredTilePrefabMinXPosition = (requiredTilePrefab.transform.transform as RectTransform).rect.width;
-        Vector3 preScale = (requiredTilePrefab.transform.transform as RectTransform).localScale;
+        float requiredTilePrefabMinXPosition = (requiredTilePrefab.transform as RectTransform).rect.width;
+        Vector3 preScale = (requiredTilePrefab.transform as RectTransform).localScale;
         int index = 0;
 
         // Half a step for an even count: 4 tiles give 1.5, so the offsets are -270 to 270.
@@ -498,7 +498,6 @@ public class UIHUD : MonoSingleton<UIHUD>
 
     private void BusterUsed(GameEvent gameEvent, object sender)
     {
-        int boosterID = gameEvent.intParam;
         UpdateBoosterTexts();
     }
 
